@@ -57,7 +57,11 @@ namespace UnityEngine
         public static Touch[] touches => fingers.ToArray();
 
         // For the host.
-        public static void Hold(KeyCode key) => held.Add(Pad(key));
+        // A key let go and pressed again between two frames is down again in the next.
+        public static void Hold(KeyCode key)
+        {
+            if (held.Add(Pad(key))) last.Remove(Pad(key));
+        }
         public static void Release(KeyCode key) => held.Remove(Pad(key));
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
         public static void AddTouch(Vector2 screen) => fingers.Add(new Touch { position = screen });

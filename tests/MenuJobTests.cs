@@ -80,7 +80,7 @@ public class MenuJobTests
             empty.WaitScene("demo_0", 50);
             Assert.Equal(1, Game_WarpJudge.filen);
         }
-        using var p = new Play("titlesel", Slot(5, chara: 1, life: 2, lifeMax: 4, equip1: 5, cchange: true));
+        using var p = new Play("title", Slot(5, chara: 1, life: 2, lifeMax: 4, equip1: 5, cchange: true));
         p.LoadSlot(0);
         Assert.Equal(5, Game_WarpJudge.area);
         Assert.Equal(1, Game_WarpJudge.mychara);
@@ -109,8 +109,7 @@ public class MenuJobTests
     public void Key_config_takes_six_keys_and_two_pad_buttons_shows_and_saves_them_and_resets()
     {
         using var p = new Play("title");
-        p.Do("wait 1", "press Return");
-        p.WaitScene("titlesel");
+        p.ToMenu();
         p.Do("wait 1", "click Button_1", "click Button_0", "click Button_0", "click Button_1");
         p.Do("press W", "press S", "press A", "press D", "press Space", "press P");
         p.Do("click Button_1", "click Button_1", "press JoystickButton2", "press JoystickButton5");
@@ -127,8 +126,7 @@ public class MenuJobTests
     public void Volume_sets_music_and_effect_levels_and_confirm_saves_them()
     {
         using var p = new Play("title");
-        p.Do("wait 1", "press Return");
-        p.WaitScene("titlesel");
+        p.ToMenu();
         p.Do("wait 1", "click Button_1", "click Button_1", "click Button_3");
         Assert.Equal(0.75f, Obj("SoundManager").GetComponent<SoundManager>().bgmSource.volume);
         p.Do("click Button_5");

@@ -68,10 +68,29 @@ public sealed class Play : IDisposable
                   .Select(i => Obj("EnemyParent").transform.GetChild(i).GetComponent<Game_EnemyCtrl>())
                   .Where(e => e.GetNum() == num && e.gameObject != null).ToList();
 
-    /// <summary>From the menu screen: opens save slot n and waits until the game plays.</summary>
+    /// <summary>From the title (which loads the settings): on to the menu screen.</summary>
+    public void ToMenu()
+    {
+        Do("wait 1", "press Return");
+        WaitScene("titlesel");
+    }
+
+    /// <summary>From the title: opens save slot n and waits until the game plays.</summary>
     public void LoadSlot(int n)
     {
+        ToMenu();
         Do("wait 1", "click Button_0", "click Button_" + n * 2);
+        WaitScene("game");
+        WaitFor(() => Game_WarpJudge.gamef == 1);
+    }
+
+    /// <summary>From the title: a new game in empty slot 0, the story skipped, until the game plays.</summary>
+    public void NewGame()
+    {
+        ToMenu();
+        Do("wait 1", "click Button_0", "click Button_0");
+        WaitScene("demo_0");
+        for (int i = 0; i < 20 && Engine.SceneName == "demo_0"; i++) Do("press Space", "wait 25");
         WaitScene("game");
         WaitFor(() => Game_WarpJudge.gamef == 1);
     }

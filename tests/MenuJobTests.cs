@@ -157,10 +157,12 @@ public class MenuJobTests
         Assert.True(Active("Menu_Option_P"));
     }
 
-    [Fact]
-    public void Flyer_clicked_bursts_into_eight_pieces()
+    [Theory]
+    [InlineData("titlesel")]
+    [InlineData("over")]
+    public void Flyer_clicked_bursts_into_eight_pieces(string scene)
     {
-        using var p = new Play("titlesel");
+        using var p = new Play(scene);
         p.WaitFor(() => Active("TitleSel_Enemy(Clone)"));
         p.Do("click TitleSel_Enemy(Clone)");
         Assert.True(p.Saw("se se_33"));

@@ -14,14 +14,14 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>The folder that holds the game's resources.</summary>
-        public static string Root = Path.Combine(System.AppContext.BaseDirectory, "Resources");
+        // The game's resources are copied beside the program.
+        static readonly string root = Path.Combine(System.AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path)
         {
             if (path.StartsWith("Prefabs/"))
                 return Engine.Prefabs.TryGetValue(path.Substring(8), out GameObject prefab) ? prefab : null;
-            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+            string dir = Path.Combine(root, Path.GetDirectoryName(path) ?? "");
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             return file == null ? null : new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
         }

@@ -97,8 +97,8 @@ public static class Scenes
 
     public static void BuildPrefabs()
     {
-        Engine.Prefabs["My"] = Engine.Asset(() => Character("My", "1P", "LiftCol_1", typeof(Game_MyCtrl)));
-        Engine.Prefabs["Enemy"] = Engine.Asset(() => Character("Enemy", "Enemy", "LiftCol_E", typeof(Game_EnemyCtrl)));
+        Engine.Prefabs["My"] = Engine.Asset(() => Character<Game_MyCtrl>("My", "1P", "LiftCol_1"));
+        Engine.Prefabs["Enemy"] = Engine.Asset(() => Character<Game_EnemyCtrl>("Enemy", "Enemy", "LiftCol_E"));
         Engine.Prefabs["BGChip"] = Engine.Asset(() =>
         {
             GameObject go = Obj("BGChip");
@@ -135,14 +135,14 @@ public static class Scenes
 
     // The player's and the enemies' prefab: drawn at one pixel per 0.01 units, with a one-pixel
     // sensor under the feet for lifts.
-    static GameObject Character(string name, string tag, string liftTag, Type script)
+    static GameObject Character<T>(string name, string tag, string liftTag) where T : MonoBehaviour, new()
     {
         GameObject go = Obj(name);
         go.tag = tag;
         go.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
         Sprite(go);
         Box(go, 16, 32);
-        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(script).Invoke(go, null);
+        go.AddComponent<T>();
         GameObject lift = Obj("LiftCol", go.transform);
         lift.tag = liftTag;
         Box(lift, 1, 1);

@@ -51,9 +51,10 @@ namespace UnityEngine
         /// <summary>Destroys every object not kept and builds the named scene at once.</summary>
         public static void LoadScene(string name)
         {
-            foreach (GameObject go in objects.ToArray())
+            foreach (GameObject go in objects)
                 if (!IsKept(go.transform)) Remove(go);
-            touching.RemoveWhere(p => p.Item1.gameObject.destroyed || p.Item2.gameObject.destroyed);
+            Prune();
+            touching.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);
             SceneName = name;
             Log("scene " + name);
             BuildScene(name);
@@ -72,9 +73,10 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (b.started && Runs(b)) Call(b, "Update");
             Triggers();
-            foreach (Object o in toDestroy.ToArray())
+            foreach (Object o in toDestroy)
                 if (o is GameObject go) Remove(go);
             toDestroy.Clear();
+            Prune();
             Input.EndFrame();
             if (nextScene != null)
             {
@@ -166,6 +168,8 @@ namespace UnityEngine
             return kept.Contains(t);
         }
 
+        // Marks an object and its children destroyed and unhooks it from its parent; Prune then
+        // drops every destroyed one from the lists at once.
         static void Remove(GameObject go)
         {
             if (go.destroyed) return;
@@ -173,9 +177,13 @@ namespace UnityEngine
             go.destroyed = true;
             foreach (Component c in go.components) c.destroyed = true;
             go.transform.parent?.children.Remove(go.transform);
-            objects.Remove(go);
-            behaviours.RemoveAll(b => b.gameObject == null);
-            colliders.RemoveAll(c => c.gameObject == null);
+        }
+
+        static void Prune()
+        {
+            objects.RemoveAll(go => go.destroyed);
+            behaviours.RemoveAll(b => b.destroyed);
+            colliders.RemoveAll(c => c.destroyed);
         }
 
         static bool Live(Collider2D c) => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy;

@@ -29,6 +29,7 @@ public class BadEnd_ButtonCtrl : MonoBehaviour
             scry[i] = -120.0f;
         }
         pbn = -1;
+        FadeChange.isFadeIn = true;
         // Starting pbc at 46 means the first decrement hits 45 and starts the fade.
         pbc = 46;
     }

@@ -8,7 +8,7 @@ public class FadeChange : MonoBehaviour
     public static bool isFadeIn = false;
     public static bool isFadeOut = false;
 
-    // フェードにかけるフレーム数（呼び出し側はフェードアウト後 40 フレームで次へ進む）
+    // フェードにかけるフレーム数（ロゴはフェードアウト後 40 フレーム、他のシーンは 45 フレームで次へ進む）
     const int fadeFrames = 40;
 
     // フェードの進み具合：0 で透明、fadeFrames で真っ黒

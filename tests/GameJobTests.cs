@@ -283,30 +283,37 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Bad_end_goes_to_the_title_on_a_key()
+    public void Bad_end_ignores_keys_while_it_fades_in_then_goes_to_the_title_on_a_key()
     {
         using var p = new Play("badend");
-        p.Do("wait 5", "press Space");
+        p.Do("wait 4", "press Space", "wait 36");
+        Assert.False(p.Saw("se se_03"));
+        p.Do("press Space");
         Assert.True(p.Saw("se se_03"));
         p.WaitScene("title", 50);
     }
 
     [Fact]
-    public void Phone_says_tap_fits_the_camera_uses_options_A_and_the_touch_pad_drives_the_game()
+    public void Phone_says_tap_fits_the_camera_uses_options_A_and_is_played_by_taps_and_the_touch_pad()
     {
         using (var p = new Play("title", platform: RuntimePlatform.Android, width: 1080, height: 1920))
         {
             p.Do("wait 1");
             Assert.Equal("画面をタップだ！", Text("T_Press"));
             Assert.Equal(1920 / 30f / (1080 / 50f) * 1.2f, Obj("Main Camera").GetComponent<Camera>().orthographicSize);
-            p.Do("click 0 0");
+            p.Tap("0 0");
             p.WaitScene("titlesel");
-            p.Do("wait 1", "click Button_1");
+            p.Do("wait 1");
+            p.Tap("Button_1");
             Assert.True(Active("Menu_Option_A"));
-        }
-        using (var p = new Play("title", Slot(0), RuntimePlatform.Android))
-        {
-            p.LoadSlot(0);
+            p.Tap("Button_3");
+            p.Tap("Button_0");
+            p.Tap("Button_0");
+            p.WaitScene("demo_0");
+            p.Do("wait 60");
+            for (int i = 0; i < 7 && Engine.SceneName == "demo_0"; i++) p.Do("touch 0 0", "wait 1", "untouch", "wait 25");
+            p.WaitScene("game", 100);
+            p.WaitFor(() => Game_WarpJudge.gamef == 1);
             Assert.True(Sprite("GPad_Left").enabled);
             float x = My.GetPos().x;
             p.Do("touch GPad_Left", "wait 10", "untouch");

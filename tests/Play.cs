@@ -68,6 +68,9 @@ public sealed class Play : IDisposable
                   .Select(i => Obj("EnemyParent").transform.GetChild(i).GetComponent<Game_EnemyCtrl>())
                   .Where(e => e.GetNum() == num && e.gameObject != null).ToList();
 
+    /// <summary>A finger down for one frame on a name or world "X Y", then a frame after it is lifted.</summary>
+    public void Tap(string target) => Do("touch " + target, "wait 1", "untouch", "wait 1");
+
     /// <summary>From the title (which loads the settings): on to the menu screen.</summary>
     public void ToMenu()
     {

@@ -67,21 +67,15 @@ public class RuleTests
     }
 
     [Fact]
-    public void Fade_flags_clear_after_40_frames_and_a_fade_out_overrides_a_fade_in()
+    public void A_fade_out_overrides_a_fade_in_that_is_still_running_and_the_screen_ends_black()
     {
         using var p = new Play("badend");
-        p.Do("wait 1");
+        p.Do("wait 10");
         FadeChange.isFadeOut = true;
-        p.Do("wait 39");
-        Assert.True(FadeChange.isFadeOut);
         p.Do("wait 1");
-        Assert.Equal((false, 1f), (FadeChange.isFadeOut, Sprite("Fade").color.a));
-        FadeChange.isFadeIn = true;
-        p.Do("wait 40");
-        Assert.Equal((false, 0f), (FadeChange.isFadeIn, Sprite("Fade").color.a));
-        FadeChange.isFadeIn = FadeChange.isFadeOut = true;
-        p.Do("wait 1");
-        Assert.Equal((false, true, 0.025f), (FadeChange.isFadeIn, FadeChange.isFadeOut, Sprite("Fade").color.a));
+        Assert.Equal((false, true, 31 / 40f), (FadeChange.isFadeIn, FadeChange.isFadeOut, Sprite("Fade").color.a));
+        p.Do("wait 20");
+        Assert.Equal((false, false, 1f), (FadeChange.isFadeIn, FadeChange.isFadeOut, Sprite("Fade").color.a));
     }
 
     // The player's probe points, as Game_MyCtrl.SetChara leaves them.

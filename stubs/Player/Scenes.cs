@@ -23,7 +23,7 @@ public static class Scenes
         camera.AddComponent<CameraSizeSet>();
         // Scenes that do not ask for a fade-in start uncovered.
         GameObject fade = Obj("Fade");
-        Sprite(fade, new Color(0, 0, 0, scene == "demo_4" || scene == "badend" ? 0 : 1));
+        Sprite(fade, new Color(0, 0, 0, scene == "demo_4" ? 0 : 1));
         fade.AddComponent<FadeChange>();
         if (GameObject.Find("SoundManager") == null) SoundManager();
         switch (scene)

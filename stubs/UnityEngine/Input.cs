@@ -64,8 +64,17 @@ namespace UnityEngine
         }
         public static void Release(KeyCode key) => held.Remove(Pad(key));
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-        public static void AddTouch(Vector2 screen) => fingers.Add(new Touch { position = screen });
-        public static void ClearTouches() => fingers.Clear();
+        // As in the engine by default, the first finger down acts as mouse button 0 at its place.
+        public static void AddTouch(Vector2 screen)
+        {
+            if (fingers.Count == 0) { mousePosition = screen; Hold(KeyCode.Mouse0); }
+            fingers.Add(new Touch { position = screen });
+        }
+        public static void ClearTouches()
+        {
+            if (fingers.Count > 0) Release(KeyCode.Mouse0);
+            fingers.Clear();
+        }
 
         internal static void EndFrame() => last = new HashSet<KeyCode>(held);
 

@@ -189,32 +189,56 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Boss_is_stomped_down_and_drops_its_item_and_the_final_boss_clears_the_game()
+    public void Bosses_are_stomped_down_and_drop_their_items_and_the_final_boss_fights_only_with_all_of_them()
     {
-        using (var p = new Play("title", Slot(5, life: 9, lifeMax: 9)))
+        // Bosses 0 to 3 in areas 5, 2, 3 and 4, with 4, 6, 8 and 10 lives.
+        foreach (var (area, id) in new[] { (5, 0), (2, 1), (3, 2), (4, 3) })
         {
+            using var p = new Play("title", Slot(area, life: 9, lifeMax: 9));
             p.LoadSlot(0);
             Game_EnemyCtrl boss = Enemies(12).Single();
             Assert.True(p.Saw("bgm bgm_06"));
-            for (int i = 0; i < 20 && boss.gameObject != null; i++)
-            {
-                My.SetPos(new Vector2(boss.GetPos().x, boss.GetPos().y + 40));
-                p.Do("wait 100");
-            }
-            Assert.Equal(4, p.Count("se se_25"));
+            StompDown(p, boss);
+            Assert.Equal(4 + 2 * id, p.Count("se se_25"));
             Game_EnemyCtrl item = Enemies(10).Single(e => e.GetID() == -1);
             My.SetPos(item.GetPos());
             p.Do("wait 2");
-            Assert.True(Game_WarpJudge.equip[0, 0]);
+            Assert.True(Game_WarpJudge.equip[0, id]);
         }
-        using var q = new Play("title", Slot(44, cchange: true));
-        q.LoadSlot(0);
-        q.Do("hold RightArrow");
-        q.WaitFor(() => Game_WarpJudge.clearf, 200);
-        q.Do("release RightArrow");
-        q.WaitScene("demo_4", 300);
-        Assert.Contains("File_0_Area=5\n", q.Prefs);
-        Assert.Contains("File_0_Endinged=1\n", q.Prefs);
+        using (var q = new Play("title", Slot(44, cchange: true)))
+        {
+            q.LoadSlot(0);
+            q.Do("hold RightArrow");
+            q.WaitFor(() => Game_WarpJudge.clearf, 200);
+            q.Do("release RightArrow");
+            q.WaitScene("demo_4", 300);
+            Assert.Contains("File_0_Area=5\n", q.Prefs);
+            Assert.Contains("File_0_Endinged=1\n", q.Prefs);
+        }
+        // Item 18, the last one, lies by the right exit of area 18, which leads to area 44.
+        using var r = new Play("title", Slot(18, life: 9, lifeMax: 9, equip0: 8191, equip1: 8191 - 32, cchange: true));
+        r.LoadSlot(0);
+        r.Do("hold RightArrow");
+        for (int i = 0; i < 20 && Game_WarpJudge.area == 18; i++) r.Do("press Z", "wait 30");
+        r.WaitFor(() => Game_WarpJudge.area == 44, 100);
+        Assert.True(Game_WarpJudge.equip[1, 5]);
+        r.WaitFor(() => Enemies(12).Any(), 300);
+        r.Do("release RightArrow");
+        int stomps = r.Count("se se_25");
+        StompDown(r, Enemies(12).Single());
+        Assert.Equal(25, r.Count("se se_25") - stomps);
+        r.WaitScene("demo_4", 300);
+        r.WaitScene("staff", 5000);
+    }
+
+    static void StompDown(Play p, Game_EnemyCtrl boss)
+    {
+        for (int i = 0; i < 80 && boss.gameObject != null; i++)
+        {
+            Game_WarpJudge.mylife[Game_WarpJudge.mychara] = 9;
+            My.SetPos(new Vector2(boss.GetPos().x, boss.GetPos().y + 40));
+            p.Do("wait 100");
+        }
     }
 
     [Fact]
@@ -240,14 +264,21 @@ public class GameJobTests
         {
             p.WaitScene("demo_2");
             p.WaitScene("game");
+            p.WaitFor(() => Game_WarpJudge.gamef == 1);
             p.Do("wait 1");
             Assert.Equal((1, 18, false), (Game_WarpJudge.mychara, Game_WarpJudge.area, Game_WarpJudge.cchange));
+            Assert.Equal(new Vector2(444, 118), My.GetPos());
+            Assert.True(p.Saw("bgm bgm_04"));
+            Assert.Equal("hiChr_3", Sprite("Hint").sprite.name);
         }
         using (var p = new Play("demo_3"))
         {
             p.WaitScene("game");
+            p.WaitFor(() => Game_WarpJudge.gamef == 1);
             p.Do("wait 1");
             Assert.Equal((0, 44, true), (Game_WarpJudge.mychara, Game_WarpJudge.area, Game_WarpJudge.cchange));
+            Assert.Equal(new Vector2(204, 70), My.GetPos());
+            Assert.True(p.Saw("bgm bgm_01"));
         }
         using (var p = new Play("demo_4"))
         {

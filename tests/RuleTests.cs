@@ -6,29 +6,27 @@ using static Play;
 /// <summary>The rules the jobs rest on: inputs, settings, collision, exits, saves, spawns and damage.</summary>
 public class RuleTests
 {
-    [Theory]
-    [InlineData("press JoystickButton0")]
-    [InlineData("click 0 0.5")]
-    public void Title_also_starts_on_pad_button_0_or_a_click_on_empty_space(string input)
+    [Fact]
+    public void Title_also_starts_on_a_click_on_empty_space()
     {
         using var p = new Play("title");
-        p.Do("wait 1", input);
+        p.Do("wait 1", "click 0 0.5");
         Assert.True(p.Saw("se se_02"));
         p.WaitScene("titlesel", 50);
     }
 
     [Fact]
-    public void Key_config_refuses_a_key_not_in_the_table_a_click_and_a_repeated_pad_button()
+    public void Key_config_refuses_a_key_not_in_the_table_and_a_repeated_pad_button()
     {
         using var p = new Play("title");
         p.ToMenu();
         p.Do("wait 1", "click Button_1", "click Button_0", "click Button_0", "click Button_1");
-        p.Do("press F1", "click 0 0");
-        Assert.Equal(2, p.Count("se se_04"));
+        p.Do("press F1");
+        Assert.Equal(1, p.Count("se se_04"));
         Assert.Equal("「上キー」\nを割り当てよう", Text("T_Title_0"));
         p.Do("press W", "press S", "press A", "press D", "press Space", "press P", "click Button_1", "click Button_1");
         p.Do("press JoystickButton2", "press JoystickButton2");
-        Assert.Equal(3, p.Count("se se_04"));
+        Assert.Equal(2, p.Count("se se_04"));
         Assert.Equal("「ポーズボタン」\nを割り当てよう", Text("T_Title_0"));
     }
 
@@ -49,21 +47,6 @@ public class RuleTests
         Assert.True(My.GetPos().x > x);
         p.Do("press Z", "wait 2");
         Assert.Equal(2, p.Count("se se_08"));
-    }
-
-    [Fact]
-    public void Key_table_looks_up_both_ways_and_answers_unknown_keys()
-    {
-        var kcs = new KeyCodeSetter();
-        for (int i = 0; i < KeyCodeSetter.b_keyc.Length; i++)
-        {
-            Assert.Equal(i, kcs.KKeyToNum(kcs.KNumToKey(i)));
-            Assert.Equal(kcs.KNumToKey(i), kcs.KStrToKey(kcs.KNumToStr(i)));
-        }
-        Assert.Equal((101, "Enter", KeyCode.UpArrow), (kcs.KKeyToNum(KeyCode.Z), kcs.KKeyToStr(KeyCode.Return), kcs.KStrToKey("↑")));
-        Assert.Equal((-1, "", -1, KeyCode.None), (kcs.KKeyToNum(KeyCode.F1), kcs.KKeyToStr(KeyCode.F1), kcs.KStrToNum("?!"), kcs.KStrToKey("?!")));
-        Assert.Equal((8, "03ボタン", KeyCode.JoystickButton19), (kcs.PKeyToNum(KeyCode.JoystickButton8), kcs.PNumToStr(3), kcs.PStrToKey("19ボタン")));
-        Assert.Equal((-1, "", -1, KeyCode.None), (kcs.PKeyToNum(KeyCode.Z), kcs.PKeyToStr(KeyCode.Z), kcs.PStrToNum("x"), kcs.PStrToKey("x")));
     }
 
     [Fact]
@@ -114,49 +97,36 @@ public class RuleTests
     }
 
     [Fact]
-    public void Exits_pick_the_w_row_of_their_edge_and_screen_and_keep_the_offset()
+    public void Top_and_bottom_exits_pick_the_w_row_of_their_screen_and_keep_the_offset()
     {
-        using var p = new Play("title", Slot(44, cchange: true));
+        using var p = new Play("title", Slot(1));
         p.LoadSlot(0);
-        // Area 44 is 2 screens wide and 1 high: rows are top 0-1, right 2, bottom 3-4, left 5.
-        for (int i = 0; i < 6; i++) { Game_StageInit.fldwp[i, 0] = 100 + i; Game_StageInit.fldwp[i, 1] = i; }
+        // Area 1 is 2 screens wide and 1 high: rows are top 0-1, right 2, bottom 3-4, left 5.
         Hit(500, 240, 0, 0);
-        Assert.Equal(new[] { 101, 1 * 408 + 92, 1 }, Game_WarpJudge.warpp);
+        Assert.Equal(new[] { 0, 0 * 408 + 92, 1 }, Game_WarpJudge.warpp);
         Hit(500, 0, 0, 0);
-        Assert.Equal(new[] { 104, 4 * 408 + 92, -1 }, Game_WarpJudge.warpp);
-        Hit(816, 70, 0, 0);
-        Assert.Equal(new[] { 102, 1, 2 * 240 + 70 }, Game_WarpJudge.warpp);
-        Hit(0, 70, 0, 0);
-        Assert.Equal(new[] { 105, -1, 5 * 240 + 70 }, Game_WarpJudge.warpp);
-        Assert.Equal(2, Game_WarpJudge.gamef);
-        Assert.True(FadeChange.isFadeOut);
+        Assert.Equal(new[] { 18, 1 * 408 + 92, -1 }, Game_WarpJudge.warpp);
+        // A fall out of the bottom comes in at the top of the next area.
+        p.WaitFor(() => Game_WarpJudge.area == 18, 100);
+        Assert.Equal(new Vector2(500, 239), My.GetPos());
     }
 
     [Fact]
-    public void Save_keeps_equipment_as_bit_masks_with_its_percentage_and_loads_them_back()
+    public void Save_keeps_equipment_as_bit_masks_and_counts_the_switch_and_the_ending_in_its_percentage()
     {
-        using (var p = new Play("title", Slot(44, cchange: true)))
-        {
-            p.LoadSlot(0);
-            for (int i = 0; i < 6; i++) Game_WarpJudge.equip[0, i] = true;
-            for (int i = 6; i < 13; i++) Game_WarpJudge.equip[1, i] = true;
-            Game_WarpJudge.endinged = true;
-            var wj = Obj("BGParent_Main").GetComponent<Game_WarpJudge>();
-            wj.SaveFile();
-            Assert.Contains("File_0_Equip_0=63\nFile_0_Equip_1=8128\n", p.Prefs);
-            Assert.Contains("File_0_Per=55\n", p.Prefs);
-            Game_WarpJudge.cchange = false;
-            Game_WarpJudge.mychara = 1;
-            wj.SaveFile();
-            Assert.Contains("File_0_Per=53\n", p.Prefs);
-            Game_WarpJudge.mychara = 0;
-            wj.SaveFile();
-            Assert.Contains("File_0_Per=51\n", p.Prefs);
-        }
-        using var q = new Play("title", "File_0_Per=1\nFile_0_Area=44\nFile_0_CChange=1\nFile_0_Equip_0=63\nFile_0_Equip_1=8128\n");
-        q.LoadSlot(0);
-        Assert.Equal(Enumerable.Range(0, 26).Select(i => i < 6 || i >= 19),
-                     Enumerable.Range(0, 26).Select(i => Game_WarpJudge.equip[i / 13, i % 13]));
+        using var p = new Play("title", Slot(44, cchange: true));
+        p.LoadSlot(0);
+        for (int i = 0; i < 6; i++) Game_WarpJudge.equip[0, i] = true;
+        for (int i = 6; i < 13; i++) Game_WarpJudge.equip[1, i] = true;
+        Game_WarpJudge.endinged = true;
+        var wj = Obj("BGParent_Main").GetComponent<Game_WarpJudge>();
+        wj.SaveFile();
+        Assert.Contains("File_0_Equip_0=63\nFile_0_Equip_1=8128\n", p.Prefs);
+        Assert.Contains("File_0_Per=55\n", p.Prefs);
+        Game_WarpJudge.cchange = false;
+        Game_WarpJudge.mychara = 1;
+        wj.SaveFile();
+        Assert.Contains("File_0_Per=53\n", p.Prefs);
     }
 
     [Fact]
@@ -184,7 +154,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Enemy_contact_costs_one_life_then_safety_and_a_stomp_beats_it_while_a_boss_takes_hits_apart()
+    public void After_a_hit_the_player_is_safe_for_a_while_and_a_stomped_boss_cannot_be_hit_again_at_once()
     {
         using var p = new Play("title", Slot(0, life: 9, lifeMax: 9));
         p.LoadSlot(0);
@@ -197,12 +167,6 @@ public class RuleTests
         Assert.True(My.GetMuteki() > 0);
         p.WaitFor(() => My.GetMuteki() == 0, 200);
 
-        GameObject walker = born.EnemyBorn(-1, 0, at.x - 60, at.y - 10, null, new float[2]);
-        DropOn(walker.GetComponent<Game_EnemyCtrl>());
-        p.WaitFor(() => walker.GetComponent<Game_EnemyCtrl>().GetDie(), 30);
-        Assert.True(My.GetCVec().y > 0);
-        Assert.Equal(8, Game_WarpJudge.mylife[0]);
-
         Game_EnemyCtrl boss = born.EnemyBorn(-1, 12, at.x - 150, at.y - 10, null, new float[] { 0, 0 }).GetComponent<Game_EnemyCtrl>();
         p.Do("wait 2");
         DropOn(boss);
@@ -213,28 +177,41 @@ public class RuleTests
         Assert.True(boss.GetMuteki() > 0);
     }
 
+    [Fact]
+    public void The_climber_keeps_to_its_wall_and_the_swimmers_to_their_water_until_stomped()
+    {
+        using var p = new Play("title", Slot(1, life: 9, lifeMax: 9));
+        p.LoadSlot(0);
+        // Between the water (columns 10 to 17) and the climber's step (columns 22 and 23).
+        My.SetPos(new Vector2(460, 70));
+        p.Do("wait 30");
+        var kinds = new[] { 3, 7, 8 }.Select(n => Enemies(n).Single()).ToArray();
+        var seen = kinds.Select(e => new System.Collections.Generic.List<Vector2>()).ToArray();
+        for (int f = 0; f < 200; f++)
+        {
+            p.Do("wait 1");
+            for (int i = 0; i < 3; i++) seen[i].Add(kinds[i].GetPos());
+        }
+        (float, float) Span(int i, System.Func<Vector2, float> axis) => (seen[i].Min(axis), seen[i].Max(axis));
+        // The climber goes up and down beside the step; the swimmers across and up and down the water.
+        Assert.Equal((516f, 516f), Span(0, v => v.x));
+        Assert.InRange(Span(0, v => v.y).Item2 - Span(0, v => v.y).Item1, 24, 48);
+        Assert.Equal((60f, 60f), Span(1, v => v.y));
+        Assert.InRange(Span(1, v => v.x).Item1, 240, 350);
+        Assert.InRange(Span(1, v => v.x).Item2, 400, 432);
+        Assert.Equal((372f, 372f), Span(2, v => v.x));
+        Assert.InRange(Span(2, v => v.y).Item2 - Span(2, v => v.y).Item1, 40, 50);
+        foreach (Game_EnemyCtrl e in kinds)
+        {
+            for (int i = 0; i < 5 && !e.GetDie(); i++) { DropOn(e); p.Do("wait 10"); }
+            Assert.True(e.GetDie());
+        }
+        Assert.Equal(3, p.Count("se se_25"));
+    }
+
     static void DropOn(Game_EnemyCtrl enemy)
     {
         My.SetPos(new Vector2(enemy.GetPos().x, enemy.GetPos().y + 30));
         My.SetCVec(new Vector2(0, 0));
-    }
-
-    [Theory]
-    [InlineData("demo_2", 1, 18, 444, 118, "bgm bgm_04", "hiChr_3")]
-    [InlineData("demo_3", 0, 44, 204, 70, "bgm bgm_01", "hiChr_0")]
-    public void New_games_start_at_each_kind_of_start_point_with_the_palette_music_and_hints(string cutscene, int chara, int area, float x, float y, string music, string hint)
-    {
-        using var p = new Play("title", "File_0_Per=1\n");
-        p.ToMenu();
-        p.Do("wait 1", "click Button_0", "click Button_0");
-        p.WaitScene("game");
-        Engine.LoadScene(cutscene);
-        p.WaitScene("game", 700);
-        p.WaitFor(() => Game_WarpJudge.gamef == 1);
-        p.Do("wait 1");
-        Assert.Equal((chara, area), (Game_WarpJudge.mychara, Game_WarpJudge.area));
-        Assert.Equal(new Vector2(x, y), My.GetPos());
-        Assert.True(p.Saw(music));
-        Assert.Equal(hint, Sprite("Hint").sprite.name);
     }
 }

@@ -342,7 +342,7 @@ public class GameJobTests
             p.Tap("Button_0");
             p.WaitScene("demo_0");
             p.Do("wait 60");
-            for (int i = 0; i < 7 && Engine.SceneName == "demo_0"; i++) p.Do("touch 0 0", "wait 1", "untouch", "wait 25");
+            for (int i = 0; i < 7 && Engine.SceneName == "demo_0"; i++) { p.Tap("0 0"); p.Do("wait 24"); }
             p.WaitScene("game", 100);
             p.WaitFor(() => Game_WarpJudge.gamef == 1);
             Assert.True(Sprite("GPad_Left").enabled);

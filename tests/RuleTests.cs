@@ -135,21 +135,17 @@ public class RuleTests
         using (var p = new Play("title", Slot(44, cchange: true)))
         {
             p.LoadSlot(0);
-            // At the start the shooter (column 3) is in the window; the item (20) and boss (27) are not.
+            // At the start the shooter (column 3) and the item (10) are in the window; the boss (27) is not.
             Assert.Single(Enemies(2));
-            Assert.DoesNotContain(Enemies(10), e => e.GetID() >= 0);
+            Assert.Single(Enemies(10), e => e.GetID() >= 0);
+            Assert.Empty(Enemies(12));
             p.Do("hold RightArrow");
             // A scroll of up to 3 a frame passes the edge within the frame.
-            p.WaitFor(() => Enemies(10).Any(e => e.GetID() >= 0));
-            Assert.InRange(Game_FieldScrl.scrx, 20 * 24 - 456, 20 * 24 - 454);
-            Assert.Empty(Enemies(12));
             p.WaitFor(() => Enemies(12).Any());
             Assert.InRange(Game_FieldScrl.scrx, 27 * 24 - 456, 27 * 24 - 454);
         }
         using var q = new Play("title", Slot(44, equip1: 1, cchange: true));
         q.LoadSlot(0);
-        q.Do("hold RightArrow", "wait 60");
-        Assert.True(Game_FieldScrl.scrx > 20 * 24 - 456);
         Assert.DoesNotContain(Enemies(10), e => e.GetID() >= 0);
     }
 

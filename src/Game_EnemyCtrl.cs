@@ -1230,7 +1230,7 @@ public class Game_EnemyCtrl : MonoBehaviour {
 						if (cmc.GetDie() == 0) {
 							if (enn == 10) {
 								// A pickup cannot be collected in its first 10 frames.
-								if (ent >= 10) {
+								if (ent >= 10 && !destroyf) {
 									soundM.sePlay(23, 0.375f * Title_ButtonCtrl.sevol);
 									// ena[0] indexes the equip table as row = value / 13, column =
 									// value % 13; entries 6..12 of a row also raise that row's max
@@ -1240,6 +1240,7 @@ public class Game_EnemyCtrl : MonoBehaviour {
 										Game_WarpJudge.mylifem[(int) ena[0] / 13]++;
 										bgWJ.DrawGuage();
 									}
+									destroyf = true;
 									Destroy(gameObject);
 								}
 							} else if (enn == 11) {
@@ -1295,8 +1296,8 @@ public class Game_EnemyCtrl : MonoBehaviour {
 									cEC.transform.position = new Vector3(Mathf.Round((cEC.GetPos().x - Game_FieldScrl.scrx - 200) * 2) * 0.005f, Mathf.Round((cEC.GetPos().y - Game_FieldScrl.scry - 120) * 2) * 0.005f, 0);
 								}
 							} else if (cEC.GetLift() == gameObject) {
-								// Re-snaps the rider unless its collision step reported both
-								// vertical flags while the lift is still.
+								// Re-snaps the rider unless its collision step reported both a
+								// landing and a wall while the lift is still.
 								if (!(cEC.GetSHB().ret_vhrec[0] && envy <= 0 && cEC.GetSHB().ret_vhrec[1] && envy >= 0)) {
 									cEC.SetPos(new Vector2(cEC.GetPos().x, eny - cEC.GetLiftHeight()));
 									cEC.transform.position = new Vector3(Mathf.Round((cEC.GetPos().x - Game_FieldScrl.scrx - 200) * 2) * 0.005f, Mathf.Round((cEC.GetPos().y - Game_FieldScrl.scry - 120) * 2) * 0.005f, 0);
@@ -1686,9 +1687,8 @@ public class Game_EnemyCtrl : MonoBehaviour {
 			transform.Find("LiftCol").localPosition = new Vector3((bghx[0] + bghx[1] + 1) / 2, (bghy[0] + bghy[1]) / 2 - 1, 0);
 			transform.Find("LiftCol").GetComponent<BoxCollider2D>().size = new Vector2(Mathf.Abs(-bghx[0] + bghx[1]) + 1, 1);
 		}
-		// First placement skips the 200,120 centring that Update applies; Update corrects it on
-		// the next frame.
-		transform.position = new Vector3(Mathf.Round((x - Game_FieldScrl.scrx) * 2) * 0.005f, Mathf.Round((y - Game_FieldScrl.scry) * 2) * 0.005f, 0);
+		// First placement uses the same 200,120 centring that Update applies.
+		transform.position = new Vector3(Mathf.Round((x - Game_FieldScrl.scrx - 200) * 2) * 0.005f, Mathf.Round((y - Game_FieldScrl.scry - 120) * 2) * 0.005f, 0);
 		enid = id;
 		enn = num;
 		enx = x;

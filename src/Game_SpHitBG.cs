@@ -434,8 +434,8 @@ public class Game_SpHitBG : MonoBehaviour {
 		ret_cvy = cvy;
 		ret_lift = lift;
         // The first flag counts a one-way floor as ground, so callers see one landing flag for
-        // both kinds.
-        ret_vhrec = new bool[]{ hitbg [ 0 ] || hitupbg0 [ 1 ], hitbg [ 1 ] };
+        // both kinds; the second is a wall on either side.
+        ret_vhrec = new bool[]{ hitbg [ 0 ] || hitupbg0 [ 1 ], hitbg [ 2 ] || hitbg [ 3 ] };
 	}
 
 	public void SmashBlock ( float x, float y, float w, float h ) {

@@ -79,9 +79,9 @@ public class RuleTests
             p.LoadSlot(0);
             Game_SpHitBG land = Hit(1400, 72, 0, -4.5f);
             Assert.Equal((1400f, 70f, true), (land.ret_x, land.ret_y, land.ret_vhrec[0]));
-            // The wall at columns 25 and 26, from either side.
-            Assert.Equal(656f, Hit(660, 70, -5, 0).ret_x);
-            Assert.Equal(593f, Hit(590, 70, 5, 0).ret_x);
+            // The wall at columns 25 and 26, from either side, sets the horizontal flag.
+            Assert.Equal((656f, true), (Hit(660, 70, -5, 0).ret_x, My.GetSHB().ret_vhrec[1]));
+            Assert.Equal((593f, true), (Hit(590, 70, 5, 0).ret_x, My.GetSHB().ret_vhrec[1]));
             // The one-way floor at columns 50 to 53 holds from above and lets a jump through.
             Assert.Equal(118f, Hit(1260, 120, 0, -4.5f).ret_y);
             Assert.Equal(95f, Hit(1260, 90, 0, 5).ret_y);
@@ -92,8 +92,8 @@ public class RuleTests
         }
         using var q = new Play("title", Slot(44, cchange: true));
         q.LoadSlot(0);
-        // The block at columns 2 to 4 is a ceiling.
-        Assert.Equal(87f, Hit(84, 86, 0, 5).ret_y);
+        // The block at columns 2 to 4 is a ceiling, which is not a horizontal hit.
+        Assert.Equal((87f, false), (Hit(84, 86, 0, 5).ret_y, My.GetSHB().ret_vhrec[1]));
     }
 
     [Fact]

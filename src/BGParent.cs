@@ -36,7 +36,7 @@ public class BGParent : MonoBehaviour
 
 			    GameObject resource = Resources.Load("Prefabs/BGChip") as GameObject;
 			    // Each chip is 24 pixels at 0.01 units per pixel, e.g. column 3 sits at x = 0.72.
-			    Vector3 pos = new Vector3((float)j * 0.01f * 24, (float)i * 0.01f * 24, 0);
+			    Vector3 pos = new Vector3(j * 0.01f * 24, i * 0.01f * 24, 0);
 			    tmpChipGO = Instantiate(resource);
                 tmpChipGO.name = "BGChip_" + i.ToString() + "_" + j.ToString();
 			    tmpChipGO.transform.parent = this.transform;
@@ -88,19 +88,17 @@ public class BGParent : MonoBehaviour
         transform.position = pos;
         for (i = 0; i < bgh; i++) {
             for (j = 0; j < bgw; j++) {
-                float siz;
-                siz = pos.x + (float)j*(0.01f*24);
-                float tizeet;
-                tizeet = pos.y + (float)i*(0.01f*24);
+                float chipx = pos.x + j*(0.01f*24);
+                float chipy = pos.y + i*(0.01f*24);
                 if (chipGO_en[i*bgw+j]) {
                     // The visible window is x in [-2.24, 2.0) and y in [-1.44, 1.2); chips leaving
                     // it are hidden.
-                    if (siz < -2.24f || 2.0f <= siz || tizeet < -0.01f*24*6 || 0.01f*24*5 <= tizeet) {
+                    if (chipx < -2.24f || 2.0f <= chipx || chipy < -0.01f*24*6 || 0.01f*24*5 <= chipy) {
                         chipGO[i*bgw+j].SetActive(false);
                         chipGO_en[i*bgw+j] = false;
                     }
                 } else {
-                    if (-2.24f <= siz && siz < 2.0f && -0.01f*24*6 <= tizeet && tizeet < 0.01f*24*5) {
+                    if (-2.24f <= chipx && chipx < 2.0f && -0.01f*24*6 <= chipy && chipy < 0.01f*24*5) {
                         chipGO[i*bgw+j].SetActive(true);
                         chipGO_en[i*bgw+j] = true;
                     }

@@ -21,7 +21,7 @@ public class Game_FieldScrl : MonoBehaviour {
 	}
 	public void BGScr(bool bornf){
 		int i;
-		int[] ofsbgy=new int[2];
+		int[] ofsbg=new int[2];
 		if(bornf){
 			myMC=GameObject.Find("My(Clone)").GetComponent<Game_MyCtrl>();
 		}
@@ -36,24 +36,24 @@ public class Game_FieldScrl : MonoBehaviour {
 		// a limit: bottom when scry exceeds fldh*24-241, top at 0. Single steps make sure no
 		// 24-unit row boundary is skipped when spawning.
 		while(!((ceny-1<=mpos.y-scry && mpos.y-scry<ceny+1) || (mpos.y-scry>=ceny+1 && Game_StageInit.fldh*24-241<scry) || (mpos.y-scry<ceny-1 && scry<=0))){
-			ofsbgy[0]=0;
+			ofsbg[0]=0;
 			if(mpos.y-scry>=ceny+1){
-				// ofsbgy[0] records the step direction, and ofsbgy[1] then picks the edge row to
+				// ofsbg[0] records the step direction, and ofsbg[1] then picks the edge row to
 				// spawn on: 288 below the view when scrolling down, -72 above it when scrolling
 				// up.
-				ofsbgy[0]--;
+				ofsbg[0]--;
 				scry++;
 			}
 			if(mpos.y-scry<ceny-1){
-				ofsbgy[0]++;
+				ofsbg[0]++;
 				scry--;
 			}
 			if(!bornf){
-				if(ofsbgy[0]<0){
-					ofsbgy[1]=288;
+				if(ofsbg[0]<0){
+					ofsbg[1]=288;
 				}
 				else{
-					ofsbgy[1]=-72;
+					ofsbg[1]=-72;
 				}
 				// Spawns are checked only when scry lands on a tile boundary, so each newly
 				// exposed row is tested exactly once.
@@ -66,7 +66,7 @@ public class Game_FieldScrl : MonoBehaviour {
 							if(!(Game_StageInit.flden[i,2]==12 && Game_StageInit.flden[i,3]<8 && Game_WarpJudge.equip[Game_StageInit.flden[i,3]/4,Game_StageInit.flden[i,3]%4])){
 								// fldenf keeps one entity from spawning twice while alive. fldenrc
 								// must be 0 or less, acting as a respawn countdown.
-								if(Game_StageInit.flden[i,1]*24-scry==ofsbgy[1] && -72<=Game_StageInit.flden[i,0]*24-scrx && Game_StageInit.flden[i,0]*24-scrx<=456 && !Game_StageInit.fldenf[i] && Game_StageInit.fldenrc[i]<=0){
+								if(Game_StageInit.flden[i,1]*24-scry==ofsbg[1] && -72<=Game_StageInit.flden[i,0]*24-scrx && Game_StageInit.flden[i,0]*24-scrx<=456 && !Game_StageInit.fldenf[i] && Game_StageInit.fldenrc[i]<=0){
 									Game_StageInit.fldenf[i]=true;
 									// Tile coordinates are converted to pixel centres: tile*24+12.
 									enpEB.EnemyBorn(i,Game_StageInit.flden[i,2],Game_StageInit.flden[i,0]*24+12,Game_StageInit.flden[i,1]*24+12,null,new float[2]{Game_StageInit.flden[i,3],Game_StageInit.flden[i,4]});
@@ -80,27 +80,27 @@ public class Game_FieldScrl : MonoBehaviour {
 		// Horizontal counterpart of the loop above. The left limit is 4 rather than 0, and the
 		// right edge is fldw*24-405.
 		while(!((cenx-1<=mpos.x-scrx && mpos.x-scrx<cenx+1) || (mpos.x-scrx>=cenx+1 && Game_StageInit.fldw*24-405<scrx) || (mpos.x-scrx<cenx-1 && scrx<=4))){
-			ofsbgy[0]=0;
+			ofsbg[0]=0;
 			if(mpos.x-scrx>=cenx+1){
-				ofsbgy[0]--;
+				ofsbg[0]--;
 				scrx++;
 			}
 			if(mpos.x-scrx<cenx-1){
-				ofsbgy[0]++;
+				ofsbg[0]++;
 				scrx--;
 			}
 			if(!bornf){
-				if(ofsbgy[0]<0){
-					ofsbgy[1]=456;
+				if(ofsbg[0]<0){
+					ofsbg[1]=456;
 				}
 				else{
-					ofsbgy[1]=-72;
+					ofsbg[1]=-72;
 				}
 				if(scrx%24==0){
 					for(i=0;i<Game_StageInit.fldenc;i++){
 						if(!(Game_StageInit.flden[i,2]==10 && Game_WarpJudge.equip[Game_StageInit.flden[i,3]/13,Game_StageInit.flden[i,3]%13])){
 							if(!(Game_StageInit.flden[i,2]==12 && Game_StageInit.flden[i,3]<8 && Game_WarpJudge.equip[Game_StageInit.flden[i,3]/4,Game_StageInit.flden[i,3]%4])){
-								if(Game_StageInit.flden[i,0]*24-scrx==ofsbgy[1] && -72<=Game_StageInit.flden[i,1]*24-scry && Game_StageInit.flden[i,1]*24-scry<=288 && !Game_StageInit.fldenf[i] && Game_StageInit.fldenrc[i]<=0){
+								if(Game_StageInit.flden[i,0]*24-scrx==ofsbg[1] && -72<=Game_StageInit.flden[i,1]*24-scry && Game_StageInit.flden[i,1]*24-scry<=288 && !Game_StageInit.fldenf[i] && Game_StageInit.fldenrc[i]<=0){
 									Game_StageInit.fldenf[i]=true;
 									enpEB.EnemyBorn(i,Game_StageInit.flden[i,2],Game_StageInit.flden[i,0]*24+12,Game_StageInit.flden[i,1]*24+12,null,new float[2]{Game_StageInit.flden[i,3],Game_StageInit.flden[i,4]});
 								}

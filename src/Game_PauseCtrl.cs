@@ -10,15 +10,15 @@ public class Game_PauseCtrl : MonoBehaviour {
 	
 	private int menun;
 	private int ladarc;
-	private GameObject[] menuGO = new GameObject[(int)2];
+	private GameObject[] menuGO = new GameObject[2];
 	public Sprite[] charaChr;
 	public Sprite[] lifeChr;
 	public Sprite[] equipChr;
 	private SpriteRenderer charaSR;
-	private SpriteRenderer[] lifeSR = new SpriteRenderer[(int)4];
-	private SpriteRenderer[] equipSR = new SpriteRenderer[(int)6];
+	private SpriteRenderer[] lifeSR = new SpriteRenderer[4];
+	private SpriteRenderer[] equipSR = new SpriteRenderer[6];
 	private SpriteRenderer ladarpSR;
-	private SpriteRenderer[] ladariSR = new SpriteRenderer[(int)26];
+	private SpriteRenderer[] ladariSR = new SpriteRenderer[26];
 	
 	private Game_MyCtrl myMC;
 	private Game_WarpJudge bgWJ;
@@ -58,15 +58,15 @@ public class Game_PauseCtrl : MonoBehaviour {
 				if(ladarc == 0){
 					
 					ladarpSR.color = new Color(1f, 1f, 1f, 0f);
-					for(int readi=0;readi<26;readi++){
-						ladariSR[readi].color = new Color(1f, 1f, 1f, 0f);
+					for(int i=0;i<26;i++){
+						ladariSR[i].color = new Color(1f, 1f, 1f, 0f);
 					}
 					
 				}else if(ladarc == 15){
 					
 					ladarpSR.color = new Color(1f, 1f, 1f, 1f);
-					for(int readi=0;readi<26;readi++){
-						ladariSR[readi].color = new Color(1f, 1f, 1f, 1f);
+					for(int i=0;i<26;i++){
+						ladariSR[i].color = new Color(1f, 1f, 1f, 1f);
 					}
 					
 				}
@@ -136,14 +136,14 @@ public class Game_PauseCtrl : MonoBehaviour {
 			lifeSR[2] = menuGO[menun].transform.Find("Menu_T").transform.Find("Menu_Life").transform.Find("Menu_LifeL").GetComponent<SpriteRenderer>();
 			lifeSR[3] = menuGO[menun].transform.Find("Menu_T").transform.Find("Menu_Life").transform.Find("Menu_LifeR").GetComponent<SpriteRenderer>();
 			
-			for(int readi=0;readi<6;readi++){
-				equipSR[readi] = menuGO[menun].transform.Find("Menu_T").transform.Find("Menu_Equip_"+readi).GetComponent<SpriteRenderer>();
+			for(int i=0;i<6;i++){
+				equipSR[i] = menuGO[menun].transform.Find("Menu_T").transform.Find("Menu_Equip_"+i).GetComponent<SpriteRenderer>();
 			}
 			
 			if(menun == 1){
 				ladarpSR = menuGO[menun].transform.Find("Menu_T").transform.Find("Menu_Ladar").transform.Find("Menu_Ladar_P").GetComponent<SpriteRenderer>();
-				for(int readi=0;readi<26;readi++){
-					ladariSR[readi] = menuGO[menun].transform.Find("Menu_T").transform.Find("Menu_Ladar").transform.Find("Menu_Ladar_"+readi).GetComponent<SpriteRenderer>();
+				for(int i=0;i<26;i++){
+					ladariSR[i] = menuGO[menun].transform.Find("Menu_T").transform.Find("Menu_Ladar").transform.Find("Menu_Ladar_"+i).GetComponent<SpriteRenderer>();
 				}
 			}
 			
@@ -156,8 +156,8 @@ public class Game_PauseCtrl : MonoBehaviour {
 				ladarpSR.transform.localPosition = new Vector3((Game_WarpJudge.mymx-18)*5, (Game_WarpJudge.mymy-12)*5);
 				ladarpSR.color = new Color(1f, 1f, 1f, 1f);
 				
-				for(int readi=0;readi<26;readi++){
-					ladariSR[readi].color = new Color(1f, 1f, 1f, 1f);
+				for(int i=0;i<26;i++){
+					ladariSR[i].color = new Color(1f, 1f, 1f, 1f);
 				}
 				
 				if(
@@ -169,11 +169,11 @@ public class Game_PauseCtrl : MonoBehaviour {
 					ladarpSR.enabled = false;
 				}
 				
-				for(int readi=0;readi<26;readi++){
-					// Radar items are indexed 0..25, with character = readi/13 and slot =
-					// readi%13. For example, 17 maps to equip[1,4]. A marker shows only while that
+				for(int i=0;i<26;i++){
+					// Radar items are indexed 0..25, with character = i/13 and slot =
+					// i%13. For example, 17 maps to equip[1,4]. A marker shows only while that
 					// item is still uncollected and the player marker is enabled.
-					ladariSR[readi].enabled = (ladarpSR.enabled && !Game_WarpJudge.equip[readi/13,readi%13]);
+					ladariSR[i].enabled = (ladarpSR.enabled && !Game_WarpJudge.equip[i/13,i%13]);
 				}
 				
 			}
@@ -193,10 +193,10 @@ public class Game_PauseCtrl : MonoBehaviour {
 		
 		charaSR.sprite = charaChr[Game_WarpJudge.mychara];
 		
-		for(int readi=0;readi<4;readi++){
+		for(int i=0;i<4;i++){
 			// Sprites alternate by character, so lifeChr[part*2+mychara] is used. Character 1's
 			// part 2 is index 5.
-			lifeSR[readi].sprite = lifeChr[readi*2+Game_WarpJudge.mychara];
+			lifeSR[i].sprite = lifeChr[i*2+Game_WarpJudge.mychara];
 		}
 		// Life is clamped to the range 0..max, and each point is 8 units wide. For example, 3 life
 		// gives a width of 24.
@@ -211,13 +211,13 @@ public class Game_PauseCtrl : MonoBehaviour {
 				Game_WarpJudge.mylifem[Game_WarpJudge.mychara] * 8f,
 				0);
 		
-		for(int readi=0;readi<6;readi++){
-			if(Game_WarpJudge.equip[Game_WarpJudge.mychara,readi]){
+		for(int i=0;i<6;i++){
+			if(Game_WarpJudge.equip[Game_WarpJudge.mychara,i]){
 				// Index 0 is the empty icon. Character c's slot s uses c*6+s+1, so character 1's
 				// slot 0 is index 7.
-				equipSR[readi].sprite = equipChr[Game_WarpJudge.mychara*6+readi+1];
+				equipSR[i].sprite = equipChr[Game_WarpJudge.mychara*6+i+1];
 			}else{
-				equipSR[readi].sprite = equipChr[0];
+				equipSR[i].sprite = equipChr[0];
 			}
 		}
 		

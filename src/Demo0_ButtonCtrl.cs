@@ -48,11 +48,11 @@ public class Demo0_ButtonCtrl : MonoBehaviour
                 }
                 if (sgc > 290) {
                     sgSR.sprite = Chr[sgn];
-                    sgSR.color = new Color(1.0f, 1.0f, 1.0f, 1.0f - ((float)(sgc-290))/10.0f);
+                    sgSR.color = new Color(1.0f, 1.0f, 1.0f, 1.0f - (sgc-290)/10.0f);
                 } else if (sgc > 9) {
                     sgSR.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
                 } else if (sgc > 0) {
-                    sgSR.color = new Color(1.0f, 1.0f, 1.0f, (float)(sgc)/10.0f);
+                    sgSR.color = new Color(1.0f, 1.0f, 1.0f, sgc/10.0f);
                 } else {
         		    sgn++;
                     sgc = 240 + 50 + 10 + 1;

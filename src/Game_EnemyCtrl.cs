@@ -1261,9 +1261,9 @@ public class Game_EnemyCtrl : MonoBehaviour {
 										// A stompable enemy cannot hurt a player who is still in
 										// the short after-stomp protection.
 										if (enhitt[1] == 0 || cmc.GetMutekiStomp() <= 0) {
-											Game_WarpJudge.mylife[(int) Game_WarpJudge.mychara]--;
+											Game_WarpJudge.mylife[Game_WarpJudge.mychara]--;
 											bgWJ.DrawGuage();
-											if (Game_WarpJudge.mylife[(int) Game_WarpJudge.mychara] > 0) {
+											if (Game_WarpJudge.mylife[Game_WarpJudge.mychara] > 0) {
 												soundM.sePlay(12, 0.375f * Title_ButtonCtrl.sevol);
 												cmc.SetDamage(10);
 												cmc.SetMuteki(134);
@@ -1342,14 +1342,14 @@ public class Game_EnemyCtrl : MonoBehaviour {
 								beatidp[0] = Game_WarpJudge.mychara;
 								beatidp[1] = cEC.GetParent().GetComponent<Game_MyCtrl>().GetHoko();
 								shotf = false;
-								if (enmutd <= 0 && enmutg <= 0) enpEB.EnemyBorn(-1, 15, (cEC.GetPos().x + cEC.GetColP(0) + enx + px) / 2, (cEC.GetPos().y + cEC.GetColP(1) + eny + py) / 2, null, new float[] {0, 0, 0, (int) beatidp[0]});
+								if (enmutd <= 0 && enmutg <= 0) enpEB.EnemyBorn(-1, 15, (cEC.GetPos().x + cEC.GetColP(0) + enx + px) / 2, (cEC.GetPos().y + cEC.GetColP(1) + eny + py) / 2, null, new float[] {0, 0, 0, beatidp[0]});
 								// Guarded enemies and hit type 2 only make a sound and take no
 								// damage.
 								if (enhitt[1] == 2 || eng) {
 									if (enmutd <= 0 && enmutg <= 0) soundM.sePlay(25, 0.375f * Title_ButtonCtrl.sevol);
 								} else {
 									if (!endie) {
-										if (enmutd <= 0 && enmutg <= 0) DamageEnemy(cEC, (int) beatidp[0], (int) beatidp[1], shotf, cEC.GetLife());
+										if (enmutd <= 0 && enmutg <= 0) DamageEnemy(cEC, beatidp[0], beatidp[1], shotf, cEC.GetLife());
 									}
 								}
 							}

@@ -102,7 +102,7 @@ public class Over_ButtonCtrl : MonoBehaviour
                 // frame.
                 if (Input.GetMouseButtonDown(0))
                 {
-                    tp = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    tp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 }
                 else
                 {
@@ -175,15 +175,15 @@ public class Over_ButtonCtrl : MonoBehaviour
             Game_WarpJudge.mylife[a] = PlayerPrefs.GetInt("File_" + num + "_MyLife_" + a, 3);
             Game_WarpJudge.mylifem[a] = PlayerPrefs.GetInt("File_" + num + "_MyLifeM_" + a, 3);
         }
-        Game_WarpJudge.cchange = PlayerPrefs.GetInt("File_" + num + "_CChange", 0) == 1 ? true : false;
-        Game_WarpJudge.endinged = PlayerPrefs.GetInt("File_" + num + "_Endinged", 0) == 1 ? true : false;
+        Game_WarpJudge.cchange = PlayerPrefs.GetInt("File_" + num + "_CChange", 0) == 1;
+        Game_WarpJudge.endinged = PlayerPrefs.GetInt("File_" + num + "_Endinged", 0) == 1;
         for (a = 0; a < 2; a++)
         {
             k = PlayerPrefs.GetInt("File_" + num + "_Equip_" + a, 0);
             // Each equip value is a 13-bit mask: bit b sets equip[a, b], so 5 turns on slots 0 and
             // 2.
             for (b = 0; b < 13; b++)
-                Game_WarpJudge.equip[a, b] = Mathf.FloorToInt(k / (int)Mathf.Pow(2, b)) % 2 == 1 ? true : false;
+                Game_WarpJudge.equip[a, b] = Mathf.FloorToInt(k / (int)Mathf.Pow(2, b)) % 2 == 1;
         }
 
         // SE: 選択音

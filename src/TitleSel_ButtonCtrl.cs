@@ -187,8 +187,8 @@ public class TitleSel_ButtonCtrl : MonoBehaviour {
 				if (Input.GetMouseButtonDown(0) == true || SelectCircleCtrl.GetSelectCircleDown(0) == true) {	//左クリック
 					// A mouse click takes priority over the select circle when both fire in the
 					// same frame.
-					if (Input.GetMouseButtonDown(0) == true) tp = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-					else tp = (Vector2)SelectCircleCtrl.SelectCirclePosition();
+					if (Input.GetMouseButtonDown(0) == true) tp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+					else tp = SelectCircleCtrl.SelectCirclePosition();
 					col = Physics2D.OverlapPoint(tp, ckLM);
 					if (col != null) {
 						if (col.gameObject.tag == "Button_0") {	//OKボタン
@@ -299,8 +299,8 @@ public class TitleSel_ButtonCtrl : MonoBehaviour {
 					}
 				} else if (Input.GetMouseButtonDown(1) == true || SelectCircleCtrl.GetSelectCircleDown(1) == true) {	//右クリック
 					if (menun[0] == 8) {
-						if (Input.GetMouseButtonDown(1) == true) tp = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-						else tp = (Vector2)SelectCircleCtrl.SelectCirclePosition();
+						if (Input.GetMouseButtonDown(1) == true) tp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+						else tp = SelectCircleCtrl.SelectCirclePosition();
 						col = Physics2D.OverlapPoint(tp, ckLM);
 						if (col != null) {
 							if (col.gameObject.tag == "Button_2") {	//BGM再生
@@ -320,8 +320,8 @@ public class TitleSel_ButtonCtrl : MonoBehaviour {
 				//長押し判定
 				if (menun[0] == 1 && deln != -1) {
 					if (Input.GetMouseButton(0) == true || SelectCircleCtrl.GetSelectCircle(0) == true) {	//左クリック
-						if (Input.GetMouseButton(0) == true) tp = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-						else tp = (Vector2)SelectCircleCtrl.SelectCirclePosition();
+						if (Input.GetMouseButton(0) == true) tp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+						else tp = SelectCircleCtrl.SelectCirclePosition();
 						col = Physics2D.OverlapPoint(tp, ckLM);
 						if (col != null) {
 							if (col.gameObject.tag == "Button_1" || col.gameObject.tag == "Button_3" || col.gameObject.tag == "Button_5" || col.gameObject.tag == "Button_7") {	//ファイル削除
@@ -456,14 +456,14 @@ public class TitleSel_ButtonCtrl : MonoBehaviour {
 			Game_WarpJudge.mylifem[i] = PlayerPrefs.GetInt("File_" + num + "_MyLifeM_" + i, 3);
 		}
 		// A saved 1 means true; any other value, or a missing key, gives false.
-		Game_WarpJudge.cchange = PlayerPrefs.GetInt("File_" + num + "_CChange", 0) == 1 ? true : false;
-		Game_WarpJudge.endinged = PlayerPrefs.GetInt("File_" + num + "_Endinged", 0) == 1 ? true : false;
+		Game_WarpJudge.cchange = PlayerPrefs.GetInt("File_" + num + "_CChange", 0) == 1;
+		Game_WarpJudge.endinged = PlayerPrefs.GetInt("File_" + num + "_Endinged", 0) == 1;
 		for (int j = 0; j < 2; j++) {
 			e = PlayerPrefs.GetInt("File_" + num + "_Equip_" + j, 0);
 			for (int i = 0; i < 13; i++) {
 				// Each Equip value is a bit mask: bit i holds item i for i 0..12. For example 5
 				// sets items 0 and 2.
-				Game_WarpJudge.equip[j, i] = Mathf.FloorToInt(e / (int)Mathf.Pow(2, i)) % 2 == 1 ? true : false;
+				Game_WarpJudge.equip[j, i] = Mathf.FloorToInt(e / (int)Mathf.Pow(2, i)) % 2 == 1;
 			}
 		}
 		// The slot number is recorded so the load step can check this slot's saved percentage.

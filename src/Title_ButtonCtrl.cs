@@ -31,7 +31,7 @@ public class TitleSel_EnemyCtrl : MonoBehaviour
         GetComponent<SpriteRenderer>().sprite = Chr[0];
         GetComponent<SpriteRenderer>().flipX = enh == -1;
 
-        envx = (float)enh * ensp;
+        envx = enh * ensp;
         // Starting vertical speed is a multiple of 0.125 from -0.875 to 0.875, so each enemy bobs
         // out of phase with the others.
         envy = Random.Range(-7, 8) * 0.125f;
@@ -49,7 +49,7 @@ public class TitleSel_EnemyCtrl : MonoBehaviour
         GetComponent<SpriteRenderer>().sprite = Chr[anit / 3];
 
         /* ふわふわ飛んでいく */
-        envy += 0.125f * (float)enyh;
+        envy += 0.125f * enyh;
         // Vertical speed swings between -1 and 1 in 0.125 steps, reversing at the ends, which
         // gives the floating motion.
         if (envy >= 1) enyh = -1;
@@ -57,7 +57,7 @@ public class TitleSel_EnemyCtrl : MonoBehaviour
         transform.position = new Vector3(transform.position.x + envx * 0.01f, transform.position.y + envy * 0.01f, 0);
 
         /* 一定位置まで来たら消える */
-        if (transform.position.x * (float)enh > 2.12f)
+        if (transform.position.x * enh > 2.12f)
         {
             // Once past x = 2.12 in its own direction of travel the enemy is destroyed; the return
             // keeps the tap check from touching a destroyed object.
@@ -67,8 +67,8 @@ public class TitleSel_EnemyCtrl : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0) || SelectCircleCtrl.GetSelectCircleDown(0))
         {
-            if (Input.GetMouseButtonDown(0)) tp = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            else tp = (Vector2)SelectCircleCtrl.SelectCirclePosition();
+            if (Input.GetMouseButtonDown(0)) tp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            else tp = SelectCircleCtrl.SelectCirclePosition();
             /* 手前のレイヤーに何かあれば何もしない */
             col = Physics2D.OverlapPoint(tp, ckLM[0]);
             // ckLM[0] is the front layer; a hit there blocks the tap so only enemies with nothing
@@ -335,7 +335,7 @@ public class Title_ButtonCtrl : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 /* クリック位置を取得 */
-                tp = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                tp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 /* タップ位置にオブジェクトがなければ演出開始 */
                 col = Physics2D.OverlapPoint(tp);
                 // A tap that lands on any collider, such as an enemy or the privacy link, does not

@@ -14,7 +14,7 @@ public class Title_PrivacyLink : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             /* クリック位置を取得 */
-            tp = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            tp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             /* タップ位置のオブジェクトを取得 */
             col = Physics2D.OverlapPoint(tp);
             if (col != null)

@@ -42,10 +42,7 @@ public class BadEnd_ButtonCtrl : MonoBehaviour
             flbc -= 5;
         }
         if (flbc == 0) {
-            GameObject staff_Flame;
-            GameObject resource;
-            resource = Resources.Load("Prefabs/Staff_Flame") as GameObject;
-            staff_Flame = Instantiate(resource);
+            Instantiate(Resources.Load("Prefabs/Staff_Flame") as GameObject);
         }
         for (int i=0;i<2;i++) {
             // Layer 1 scrolls at half the speed of layer 0 and wraps every 720 pixels, layer 0

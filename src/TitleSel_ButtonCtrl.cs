@@ -432,7 +432,7 @@ public class TitleSel_ButtonCtrl : MonoBehaviour {
 					break;
 				}
 			break;
-			case 8:	//【暫定】BGM・効果音メニュー
+			case 8:	//BGM・効果音メニュー
 				GameObject.Find("T_Title_1").GetComponent<Text>().text = bgmtrack.ToString("D2");
 				GameObject.Find("T_Title_3").GetComponent<Text>().text = setrack.ToString("D2");
 			break;
